@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UI_Brothel : MonoBehaviour
+{
+    [SerializeField] private Button brothel;
+
+    /// <summary>
+    /// Takes 100 coins with no balance check, so coins can go negative.
+    /// </summary>
+    public void SpendTheNight()
+    {
+        Debug.Log("Has spend the night"); 
+        Player.coins-=100;
+    }
+
+
+    public void Exit()
+    {
+        // Switches the camera back to the city before the UI Manager closes the panel.
+        CameraMovement.ChangeStateCity();
+        GameObject.Find("UI Manager").GetComponent<UI_Manager>().CloseBrothel();
+    }
+    
+}

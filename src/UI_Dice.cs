@@ -1,0 +1,106 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Dice betting panel; the bet moves in steps of one tenth of the coins.
+/// </summary>
+public class UI_Dice : MonoBehaviour
+{
+    /// <summary>
+    /// Coins are captured once when the component is created, so later changes to Player.coins do
+    /// not affect the step or the cap.
+    /// </summary>
+    private int coins = Player.coins;
+    public State state = State.betting;
+    private int bet;
+    private int playerScore;
+    private int houseScore;
+    private int playerDice;
+    private int houseDice;
+    public Text score;
+    public Text playerRoll;
+    public Text houseRoll;
+    public Text betText;
+
+    public Button plus;
+    public Button minus;
+    public Button exit;
+
+    void Update()
+    {
+        score.text = playerScore.ToString() + " - " + houseScore.ToString();
+        playerRoll.text = "Your Roll :" + playerDice.ToString();
+        houseRoll.text = "House Roll :" + houseDice.ToString();
+        betText.text = this.bet.ToString();
+    }
+
+    public void UpdatePlayer(int playerDice)
+    {
+        this.playerDice = playerDice;
+    }
+
+    public void UpdateHouse(int houseDice)
+    {
+        this.houseDice = houseDice;
+    }
+
+    public void UpdateScore(int playerScore, int houseScore)
+    {
+        this.playerScore = playerScore;
+        this.houseScore = houseScore;
+    }
+
+    public void IncreaseBet()
+    {
+        if (state == State.betting)
+        {
+            // The check comes before adding, so one step can pass coins: 800 coins gives steps of
+            // 80, up to 800.
+            if (this.bet < coins)
+            {
+                this.bet += coins / 10;
+            }
+            Debug.Log(coins);
+        }
+    }
+
+    public void DecreaseBet()
+    {
+        // With fewer than 10 coins the step is 0 and the bet never changes.
+        if (state == State.betting && this.bet > 0)
+        {
+            this.bet -= coins / 10;
+        }
+    }
+
+    #region Getters&Setters
+    public int GetBet()
+    {
+        return this.bet;
+    }
+
+    public void SetBet()
+    {
+        this.bet = 0;
+    }
+
+    #endregion
+
+    /// <summary>
+    /// Leaves only while a game is marked playing; otherwise the button does nothing.
+    /// </summary>
+    public void Exit()
+    {
+        if (Dice.IsPlaying())
+        {
+            Dice.StopedPlaying();
+            CameraMovement.ChangeStateCity();
+        }
+    }
+
+    public enum State
+    {
+        playing,
+        betting,
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UI_Inn : MonoBehaviour
+{
+    [SerializeField]
+    private Button purchase;
+    [SerializeField]
+    private Button rent;
+    
+    public void Purchase()
+    {
+        Debug.Log("Purchased meal");
+
+        // Coins are taken without checking the balance, so they can go below zero.
+        Player.coins -= 100;
+        Player.hp.Heal(50);
+    }
+
+    public void Rent()
+    {
+        Debug.Log("Rented a room");
+
+        // Renting only costs coins; nothing is healed here.
+        Player.coins -= 150;
+    }
+
+
+    public void Exit()
+    {
+        CameraMovement.ChangeStateCity();
+        GameObject.Find("UI Manager").GetComponent<UI_Manager>().CloseInn();
+    }
+}

@@ -278,9 +278,9 @@ public class BattleHandler : MonoBehaviour{
             // e.g. 2 becomes 3, then 0 with a level-up.
             if (!GameManager.instance.VerifyMissionStatus()){
                 CameraMovement.ChangeStateMap();
-                GameObject.Find("SoundManager").GetComponent<SoundManager>().PlayCity();
             } else{
                 CameraMovement.ChangeStateCity();
+                GameObject.Find("SoundManager").GetComponent<SoundManager>().PlayCity();
                  Player.coins += 500;
                  GameObject.Find ("Player").GetComponent<Player>().AddItem(new Item());
                 GameManager.instance.experience++;

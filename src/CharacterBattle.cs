@@ -159,7 +159,7 @@ public class CharacterBattle : MonoBehaviour
                             if(otherTarget.stats.GetArmor() >= 20 + Player.GetLevel() * 10) {
                                 otherTarget.Damage(1);
                             } else {
-                                otherTarget.Damage(20 + Player.GetLevel() * 10 + UnityEngine.Random.Range(0,15) - target.stats.GetArmor());
+                                otherTarget.Damage(20 + Player.GetLevel() * 10 + UnityEngine.Random.Range(0,15) - otherTarget.stats.GetArmor());
                             }
                             UtilsClass.ShakeCamera(.1f, .1f);
                         }
@@ -326,6 +326,7 @@ public class CharacterBattle : MonoBehaviour
     }
 
     public void Dead() {
+        characterBase.PlayAnimDead();
     }
 
     /// <summary>

@@ -38,6 +38,9 @@ public class DataPersistenceManager : MonoBehaviour
     public void NewGame()
     {
         this.gameData = new GameData();
+        foreach(IDataPersistence dataPersistenceObj in dataPersistenceObjects) {
+            dataPersistenceObj.LoadData(gameData);
+        }
         GameManager.state = GameManager.State.tutorial;
         GameManager.instance.Spawn();
         GameObject.Find("UI Manager").GetComponent<UI_Manager>().OpenInstructions();

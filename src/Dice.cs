@@ -70,8 +70,8 @@ public class Dice : MonoBehaviour
         // 21 frames at 0.05 s is about 1.05 s of animation. The last face drawn is the result.
         for(int i = 0; i <= 20; i++)
         {
-            // The int overload gives 0..4, so each die reads 1 to 5 and a pair totals 2 to 10.
-            randomDiceSide = Random.Range(0, 5);
+            // The int overload gives 0..5, so each die reads 1 to 6 and a pair totals 2 to 12.
+            randomDiceSide = Random.Range(0, 6);
 
             rend.sprite = diceSides[randomDiceSide];
 
@@ -94,7 +94,7 @@ public class Dice : MonoBehaviour
 
         for(int i = 0; i <= 20; i++)
         {
-            randomDiceSide = Random.Range(0, 5);
+            randomDiceSide = Random.Range(0, 6);
 
             rend.sprite = diceSides[randomDiceSide];
 
@@ -112,7 +112,7 @@ public class Dice : MonoBehaviour
 
         for(int i = 0; i <= 20; i++)
         {
-            randomDiceSide = Random.Range(0, 5);
+            randomDiceSide = Random.Range(0, 6);
 
             rend.sprite = diceSides[randomDiceSide];
 
@@ -130,7 +130,7 @@ public class Dice : MonoBehaviour
 
         for(int i = 0; i <= 20; i++)
         {
-            randomDiceSide = Random.Range(0, 5);
+            randomDiceSide = Random.Range(0, 6);
 
             rend.sprite = diceSides[randomDiceSide];
 

@@ -47,8 +47,8 @@ public class Player : MovingObject, IDataPersistence
 
 
         GameManager.instance.experience = data.experience;
-        // Rebuilds the inventory from parallel arrays indexed 0 to inventorySize minus 1;
-        // inventory must already exist, which Start ensures.
+        // Rebuilds the inventory from parallel arrays indexed 0 to inventorySize minus 1.
+        inventory = new Inventory();
         for (int i = 0; i < data.inventorySize; i++)
         {
             Item item = new Item("s");

@@ -240,7 +240,7 @@ namespace UnityEngine
         {
             for (var t = from.GetType(); t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Transform); t = t.BaseType)
                 foreach (var f in t.GetFields(Members))
-                    if (!f.IsInitOnly && !f.IsNotSerialized && !f.Name.Contains('<') && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.Name.Contains('<') && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
                         f.SetValue(to, Remap(f.GetValue(from), map));
         }
 

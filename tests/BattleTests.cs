@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityPlayer;
 using Xunit;
 
 public class BattleTests
@@ -16,7 +17,7 @@ public class BattleTests
         Assert.Contains("Bob(Clone) Bob HP 100/240 *", screen);
         Assert.Equal(4, Game.All<CharacterBattle>().Length);
         Assert.Equal(UI_Combat.State.player1, UI_Combat.state);
-        Game.Set(Fighter("MC").stats, "attack", 200);
+        Scene.Set(Fighter("MC").stats, "attack", 200);
         game.Do("call UI_Combat Spell2", "click Goblin(Clone)", "wait 0.1");
         Assert.NotEqual(new Vector3(-49f, -0.4f), Fighter("MC").GetPosition());
         game.Do("wait 2");
@@ -31,9 +32,9 @@ public class BattleTests
         using var game = new Game();
         game.Do("call UI_Menu NewGame", "wait 0.1");
         game.StartBattle(2);
-        Game.Set(Fighter("MC").stats, "attack", 200);
-        Game.Set(Fighter("Goblin").stats, "armor", 40);
-        Game.Set(Fighter("Goblin", 1).stats, "armor", 0);
+        Scene.Set(Fighter("MC").stats, "attack", 200);
+        Scene.Set(Fighter("Goblin").stats, "armor", 40);
+        Scene.Set(Fighter("Goblin", 1).stats, "armor", 0);
         game.Do("call UI_Combat Spell1", "click Goblin(Clone)", "wait 2");
         Assert.Equal(30, Fighter("Goblin").GetHP());
         Assert.InRange(Fighter("Goblin", 1).GetHP(), 16, 30);
@@ -93,7 +94,7 @@ public class BattleTests
         game.StartBattle(2);
         var goblin = Fighter("Goblin");
         goblin.GetHealthSystem().SetHealth(1);
-        Game.Set(Fighter("MC").stats, "attack", 200);
+        Scene.Set(Fighter("MC").stats, "attack", 200);
         game.Do("call UI_Combat Spell2", "click Goblin(Clone)", "wait 2", "call UI_Combat Spell1", "click Goblin(Clone)#2", "wait 2");
         Assert.Equal("Death", goblin.GetComponent<Animator>().LastTold);
     }

@@ -70,16 +70,6 @@ public sealed class Game : IDisposable
         return Do("key RightArrow", "wait 0.1");
     }
 
-    public static void Set(object target, string field, object value)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new MissingFieldException(field);
-    }
-
     public static GameObject Object(string name) => Engine.SceneObjects().First(g => g.activeInHierarchy && g.name == name);
 
     public static T[] All<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>();

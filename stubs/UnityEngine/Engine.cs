@@ -118,11 +118,6 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopRoutines(MonoBehaviour owner)
-        {
-            foreach (var c in routines.Where(c => c.owner == (object)owner)) c.done = true;
-        }
-
         static void Step(Coroutine c)
         {
             if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.done = true; return; }

@@ -25,7 +25,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null, null, false);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Engine.Clone(original, position, null, false);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Engine.Clone(original, position, parent, true);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Clone(original, null, parent, true);
         public static void Destroy(Object obj) => Engine.Destroy(obj);
         public static void DontDestroyOnLoad(Object target) { }
@@ -44,7 +43,6 @@ namespace UnityEngine
         public Transform transform { get; }
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool inScene)
@@ -130,8 +128,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName) =>
             Engine.StartRoutine(this, (IEnumerator)Engine.Method(GetType(), methodName, 0).Invoke(this, null));
-
-        public void StopAllCoroutines() => Engine.StopRoutines(this);
     }
 
     public class Transform : Component, IEnumerable
@@ -160,8 +156,6 @@ namespace UnityEngine
             if (worldPositionStays) position = world;
         }
 
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public Transform Find(string n) => children.FirstOrDefault(c => !c.destroyed && c.gameObject.name == n);
         public IEnumerator GetEnumerator() => children.Where(c => !c.destroyed).ToList().GetEnumerator();
     }

@@ -15,14 +15,13 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
     }
 
     // A box, 1x1 at the transform unless sized.
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        internal Vector2 center => (Vector2)transform.position + offset;
+        internal Vector2 center => transform.position;
         internal bool Live => enabled && !destroyed && gameObject.activeInHierarchy;
 
         internal bool Overlaps(BoxCollider2D other) =>

@@ -6,7 +6,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Escape, I, O, LeftArrow, RightArrow, UpArrow, DownArrow, Mouse0, Mouse1 }
+    public enum KeyCode { None, Escape, I, O, LeftArrow, RightArrow, UpArrow, DownArrow, Mouse0 }
 
     // Input is set by the player for one frame.
     public static class Input

@@ -31,8 +31,6 @@ namespace UnityPlayer
             {
                 foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                foreach (var p in type.GetProperties(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (p.SetMethod != null) p.SetValue(null, null);
                 if (type.TypeInitializer != null) Rerun(type.TypeInitializer);
             }
             hovered = null;

@@ -23,6 +23,8 @@ public class BattleTests
         game.Do("wait 2");
         Assert.Equal(new Vector3(-49f, -0.4f), Fighter("MC").GetPosition());
         Assert.Equal(35, Fighter("Goblin").GetHP());
+        var bar = Game.All<HealthBar>().Single(b => b.transform.position == Fighter("Goblin").GetPosition() + new Vector3(.5f, 1f));
+        Assert.Equal(35f / 125, bar.transform.Find("Bar").localScale.x, 3);
         Assert.Equal(100, Fighter("Goblin", 1).GetHP());
     }
 

@@ -146,13 +146,18 @@ namespace UnityPlayer
             Console.Out.WriteLine("no public method " + methodName + " on " + obj.name);
         }
 
-        // The screen: the view, the open panels, every visible Text, the board on the map, the fighters in battle.
+        // The screen: the view, the open panels and how many item slots each slot container shows, every visible Text,
+        // the board on the map, the fighters in battle.
         public static string Look()
         {
             var screen = new StringBuilder();
             screen.AppendLine("view: " + CameraMovement.GetState());
             var manager = GameObject.Find("UI Manager").transform;
-            screen.AppendLine("panels: " + string.Join(", ", manager.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name)));
+            var panels = manager.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
+            screen.AppendLine("panels: " + string.Join(", ", panels.Select(t => t.name)));
+            foreach (var panel in panels)
+                foreach (var container in panel.Cast<Transform>().Where(t => t.name.EndsWith("SlotContainer")))
+                    screen.AppendLine(panel.name + " " + container.name + ": " + container.Cast<Transform>().Count(t => t.gameObject.activeSelf));
             foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
                 screen.AppendLine(text.name + ": " + text.text.Replace(Environment.NewLine, " | "));
             var board = GameObject.Find("Board");

@@ -92,6 +92,7 @@ public class BattleHandler : MonoBehaviour{
                     playerCharacterBattle1.Attack(enemyCharacterBattle1, enemyCharacterBattle2, true, () => { 
                         ChooseNextActiveCharacter();
                     }, 1);
+                    state = State.Busy;
                     GameObject.Find ("UI_Combat").GetComponent<UI_Combat>().DiSpell1();
                 } else {
                     GameObject.Find ("UI_Combat").GetComponent<UI_Combat>().DiSpell1();
@@ -106,6 +107,7 @@ public class BattleHandler : MonoBehaviour{
                     playerCharacterBattle1.Attack(target, null, true, () => { 
                         ChooseNextActiveCharacter();
                     }, 2);
+                    state = State.Busy;
                     GameObject.Find ("UI_Combat").GetComponent<UI_Combat>().DiSpell2();
                 } else {
                     GameObject.Find ("UI_Combat").GetComponent<UI_Combat>().DiSpell2();
@@ -120,6 +122,7 @@ public class BattleHandler : MonoBehaviour{
                     playerCharacterBattle1.Attack(target, null, true, () => { 
                         ChooseNextActiveCharacter();
                     }, 3);
+                    state = State.Busy;
                     GameObject.Find ("UI_Combat").GetComponent<UI_Combat>().DiSpell3();
                 } else {
                     GameObject.Find ("UI_Combat").GetComponent<UI_Combat>().DiSpell3();
@@ -134,6 +137,7 @@ public class BattleHandler : MonoBehaviour{
                     playerCharacterBattle1.Attack(target, null, true, () => { 
                         ChooseNextActiveCharacter();
                     }, 4);
+                    state = State.Busy;
                     GameObject.Find ("UI_Combat").GetComponent<UI_Combat>().DiSpell4();
                 } else {
                     GameObject.Find ("UI_Combat").GetComponent<UI_Combat>().DiSpell4();
@@ -149,6 +153,7 @@ public class BattleHandler : MonoBehaviour{
                     playerCharacterBattle2.Attack(target, null, true, () => { 
                         ChooseNextActiveCharacter();
                     }, 5);
+                    state = State.Busy;
                     GameObject.Find ("UI_Combat").GetComponent<UI_Combat>().DiSpell1();
                 } else {
                     GameObject.Find ("UI_Combat").GetComponent<UI_Combat>().DiSpell1();
@@ -163,6 +168,7 @@ public class BattleHandler : MonoBehaviour{
                     playerCharacterBattle2.Attack(target, null, true, () => { 
                         ChooseNextActiveCharacter();
                     }, 6);
+                    state = State.Busy;
                     GameObject.Find ("UI_Combat").GetComponent<UI_Combat>().DiSpell2();
                 } else {
                     GameObject.Find ("UI_Combat").GetComponent<UI_Combat>().DiSpell2();
@@ -177,6 +183,7 @@ public class BattleHandler : MonoBehaviour{
                     playerCharacterBattle2.Attack(target, null, true, () => { 
                         ChooseNextActiveCharacter();
                     }, 7);
+                    state = State.Busy;
                     GameObject.Find ("UI_Combat").GetComponent<UI_Combat>().DiSpell3();
                 } else {
                     GameObject.Find ("UI_Combat").GetComponent<UI_Combat>().DiSpell3();
@@ -191,6 +198,7 @@ public class BattleHandler : MonoBehaviour{
                     playerCharacterBattle2.Attack(target, null, true, () => { 
                         ChooseNextActiveCharacter();
                     }, 8);
+                    state = State.Busy;
                     GameObject.Find ("UI_Combat").GetComponent<UI_Combat>().DiSpell4();
                 } else {
                     GameObject.Find ("UI_Combat").GetComponent<UI_Combat>().DiSpell4();

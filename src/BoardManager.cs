@@ -40,7 +40,8 @@ public class BoardManager : MonoBehaviour
 
     /// <summary>
     /// Only cells with x &gt;= 1 and y &gt;= 1 are listed, so column 0 and row 0 never receive
-    /// walls, food or enemies. An 8x8 board gives 7*7 = 49 cells.
+    /// walls, food or enemies, and the exit's cell is left out. An 8x8 board gives 7*7 - 1 = 48
+    /// cells.
     /// </summary>
     private void InitialiseList() {
         gridPositions.Clear();
@@ -50,6 +51,7 @@ public class BoardManager : MonoBehaviour
                 gridPositions.Add(new Vector3(x,y,0f));
             }
         }
+        gridPositions.Remove(new Vector3(columns - 1, rows - 1, 0f));
     }
 
     private void BoardSetup() {
@@ -72,8 +74,7 @@ public class BoardManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Removing the picked cell keeps objects from sharing a cell. With no cells left, index 0 of
-    /// an empty list throws.
+    /// Removing the picked cell keeps objects from sharing a cell.
     /// </summary>
     private Vector3 RandomPosition() {
         int randomIndex = Random.Range(0, gridPositions.Count);
@@ -90,7 +91,8 @@ public class BoardManager : MonoBehaviour
         // inclusive.
         int objectCount = Random.Range(minimum, maximum+1);
 
-        for(int i = 0; i<objectCount;i++) {
+        // A small board takes only as many objects as it has free cells.
+        for(int i = 0; i<objectCount && gridPositions.Count > 0;i++) {
             Vector3 randomPosition = RandomPosition();
             GameObject tileChoice = tileArray[Random.Range(0,tileArray.Length)];
             GameObject instance = Instantiate(tileChoice,randomPosition, Quaternion.identity) as GameObject;

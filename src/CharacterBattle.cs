@@ -196,11 +196,12 @@ public class CharacterBattle : MonoBehaviour
                         if(chanceToHit >= Random.Range(10,90)) {
                             target.characterBase.PlayAnimEnemyHit();
                             // Spell 3 adds a random 0..24 to the armor threshold, so whether the
-                            // 1-damage floor applies varies from hit to hit.
+                            // 1-damage floor applies varies from hit to hit; below it a hit still
+                            // deals at least 1.
                             if(target.stats.GetArmor() >= 45 + Player.GetLevel() * 10 + UnityEngine.Random.Range(0,25)) {
                                 target.Damage(1);
                             } else {
-                                target.Damage(45 + Player.GetLevel() * 10 - target.stats.GetArmor());
+                                target.Damage(Math.Max(1, 45 + Player.GetLevel() * 10 - target.stats.GetArmor()));
                             }
                             UtilsClass.ShakeCamera(.1f, .1f);
                         }
@@ -271,7 +272,7 @@ public class CharacterBattle : MonoBehaviour
 
                         if(chanceToHit >= Random.Range(10,90)) {
                             target.characterBase.PlayAnimEnemyHit();
-                            if(target.stats.GetArmor() >= 20 + Player.GetLevel() * 10) {
+                            if(target.stats.GetArmor() >= 10 + Player.GetLevel() * 10) {
                                 target.Damage(1);
                             } else {
                                 target.Damage(10 + Player.GetLevel() * 10 - target.stats.GetArmor());

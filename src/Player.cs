@@ -96,7 +96,11 @@ public class Player : MovingObject, IDataPersistence
             hp = GameManager.playerHP;
         }
         base.Start();
-        inventory = new Inventory();
+        // A save loaded before this Start keeps its bag.
+        if (inventory == null)
+        {
+            inventory = new Inventory();
+        }
     }
 
     public Inventory GetPlayerInventory()
@@ -145,11 +149,14 @@ public class Player : MovingObject, IDataPersistence
                 AttemptMove<Enemy, Wall>(horizontal, vertical);
             }
         }
-        // The O key adds a default item and refreshes the inventory UI.
+        // The O key adds a default item and refreshes the bag when it is open.
         if (Input.GetKeyDown(KeyCode.O))
         {
             inventory.AddItem(new Item());
-            uiInvetory.SetInvetory(inventory);
+            if (uiInvetory.ReturnState() == UI_Invetory.State.Open)
+            {
+                uiInvetory.SetInvetory(inventory);
+            }
         }
         if (Input.GetKeyDown(KeyCode.I))
         {

@@ -52,9 +52,11 @@ public class Stats : MonoBehaviour
         this.attack += (attackRatio * level);
         this.defense += (defenseRatio * level);
         this.healthSystem = healthSystem.AddRatio(healthSystemRatio);
-        // Health is always reset to the player's current health, even for enemies built from the
-        // default case.
-        this.healthSystem.SetHealth(Player.hp.GetHealth());
+        // Only the heroes' health follows the player's current health; enemies keep their own.
+        if (this.healthSystem == Player.hp)
+        {
+            this.healthSystem.SetHealth(Player.hp.GetHealth());
+        }
         this.armor += (armorRatio * level);
         this.speed += (speedRatio * level);
     }
@@ -91,7 +93,7 @@ public class Stats : MonoBehaviour
     {
         if (i == 1)
         {
-            attack = Random.Range((Player.GetLevel() * 1), (level * 2)+1);
+            attack = Random.Range((Player.GetLevel() * 1), (Player.GetLevel() * 2)+1);
         }
         else if (i == 2)
         {

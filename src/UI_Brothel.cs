@@ -6,10 +6,14 @@ public class UI_Brothel : MonoBehaviour
     [SerializeField] private Button brothel;
 
     /// <summary>
-    /// Takes 100 coins with no balance check, so coins can go negative.
+    /// Takes 100 coins; refused without them.
     /// </summary>
     public void SpendTheNight()
     {
+        if (Player.coins < 100)
+        {
+            return;
+        }
         Debug.Log("Has spend the night"); 
         Player.coins-=100;
     }

@@ -7,8 +7,8 @@ using UnityEngine.UI;
 public class UI_Dice : MonoBehaviour
 {
     /// <summary>
-    /// Coins are captured once when the component is created, so later changes to Player.coins do
-    /// not affect the step or the cap.
+    /// Coins are read when a bet starts from zero, so the step stays the same while that bet is
+    /// raised and lowered.
     /// </summary>
     private int coins = Player.coins;
     public State state = State.betting;
@@ -54,9 +54,13 @@ public class UI_Dice : MonoBehaviour
     {
         if (state == State.betting)
         {
-            // The check comes before adding, so one step can pass coins: 800 coins gives steps of
+            if (this.bet == 0)
+            {
+                coins = Player.coins;
+            }
+            // A step is added only while the bet stays within the coins: 800 coins gives steps of
             // 80, up to 800.
-            if (this.bet < coins)
+            if (this.bet + coins / 10 <= coins)
             {
                 this.bet += coins / 10;
             }

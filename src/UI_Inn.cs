@@ -10,15 +10,23 @@ public class UI_Inn : MonoBehaviour
     
     public void Purchase()
     {
+        // Refused without the coins to pay.
+        if (Player.coins < 100)
+        {
+            return;
+        }
         Debug.Log("Purchased meal");
 
-        // Coins are taken without checking the balance, so they can go below zero.
         Player.coins -= 100;
         Player.hp.Heal(50);
     }
 
     public void Rent()
     {
+        if (Player.coins < 150)
+        {
+            return;
+        }
         Debug.Log("Rented a room");
 
         // Renting only costs coins; nothing is healed here.

@@ -17,9 +17,8 @@ public class UI_Invetory : MonoBehaviour
         itemSlotTemplate = itemSlotContainer.Find("itemSlotTemplate");
 
         
-        // Finds the template by name anywhere in the scene; if another object with the same name
-        // is found first, this template stays visible.
-        GameObject temp = GameObject.Find("itemSlotTemplate");
+        // Hides this panel's own template, whatever else in the scene shares its name.
+        GameObject temp = itemSlotTemplate.gameObject;
         temp.SetActive(false);
     }
 

@@ -19,10 +19,10 @@ public class UI_Market: MonoBehaviour
 
     private Inventory store = new Inventory();
     /// <summary>
-    /// Worked out once, when this field is set up: integer division gives 10% per five full levels,
-    /// so level 12 gives 12 / 5 = 2, which is 0.2.
+    /// Worked out from the current level each time it is read: integer division gives 10% per five
+    /// full levels, so level 12 gives 12 / 5 = 2, which is 0.2.
     /// </summary>
-    private float inflation = (float)(Player.GetLevel()/5) * 0.1f;
+    private float inflation => (float)(Player.GetLevel()/5) * 0.1f;
 
     /// <summary>
     /// Static so SetInformation can be called without an instance; it holds the last Awake's
@@ -131,10 +131,9 @@ public class UI_Market: MonoBehaviour
                 {
                     storeSlotRectTransform.GetComponent<Button_UI>().ClickFunc = () =>
                     {
-                        // The check uses the exact float cost, but the charge below drops the
-                        // fraction of the markup: price 15 at 0.2 checks 18 and charges 15 + 3 =
-                        // 18, while price 12 checks 14.4 and charges 12 + 2 = 14.
-                        if(inventory.GetItemList().Count < inventory.GetMax() && Player.coins >= item.price + item.price * inflation)
+                        // The check and the charge both drop the fraction of the markup: price 12
+                        // at 0.2 costs 12 + 2 = 14.
+                        if(inventory.GetItemList().Count < inventory.GetMax() && Player.coins >= item.price + (int)(item.price * inflation))
                         {
                             Player.coins -= item.price + (int)(item.price * inflation);
                             inventory.AddItem(item);

@@ -29,6 +29,29 @@ public class BattleTests
     }
 
     [Fact]
+    public void AClickDuringTheSwingDoesNotAttackAgain()
+    {
+        using var game = new Game();
+        game.Do("call UI_Menu NewGame", "wait 0.1");
+        game.StartBattle(2);
+        Scene.Set(Fighter("MC").stats, "attack", 200);
+        game.Do("call UI_Combat Spell2", "click Goblin(Clone)", "wait 0.1", "click Goblin(Clone)", "wait 0.6", "click Goblin(Clone)", "wait 2");
+        Assert.Equal(35, Fighter("Goblin").GetHP());
+        Assert.Equal(UI_Combat.State.player2, UI_Combat.state);
+    }
+
+    [Fact]
+    public void AnEnemyKeepsItsOwnHealthWhateverTheHerosIs()
+    {
+        using var game = new Game();
+        game.Do("call UI_Menu NewGame", "wait 0.1");
+        Player.hp.SetHealth(40);
+        game.StartBattle(2);
+        Assert.Equal(100, Fighter("Goblin").GetHP());
+        Assert.Equal(40, Fighter("MC").GetHP());
+    }
+
+    [Fact]
     public void SpellOneHitsBothEnemiesEachThroughItsOwnArmor()
     {
         using var game = new Game();
@@ -40,6 +63,22 @@ public class BattleTests
         game.Do("call UI_Combat Spell1", "click Goblin(Clone)", "wait 2");
         Assert.Equal(30, Fighter("Goblin").GetHP());
         Assert.InRange(Fighter("Goblin", 1).GetHP(), 16, 30);
+    }
+
+    [Fact]
+    public void ArmorAboveASpellsDamageTakesOnePointAndNeverHeals()
+    {
+        using var game = new Game();
+        game.Do("call UI_Menu NewGame", "wait 0.1");
+        game.StartBattle(2);
+        Scene.Set(Fighter("MC").stats, "attack", 200);
+        Scene.Set(Fighter("Bob").stats, "attack", 200);
+        Scene.Set(Fighter("Goblin").stats, "armor", 100);
+        game.Do("call UI_Combat Spell3", "click Goblin(Clone)", "wait 2");
+        Assert.Equal(99, Fighter("Goblin").GetHP());
+        Scene.Set(Fighter("Goblin").stats, "armor", 65);
+        game.Do("call UI_Combat Spell3", "click Goblin(Clone)", "wait 2");
+        Assert.Equal(98, Fighter("Goblin").GetHP());
     }
 
     [Fact]

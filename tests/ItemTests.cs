@@ -11,7 +11,7 @@ public class ItemTests
     public void TheBagOpensShowsNewItemsAndThrowsOneAway()
     {
         using var game = new Game();
-        Bag.AddItem(new Item());
+        game.Do("key O");
         Assert.Contains("UI_Invetory", game.Do("key I", "look"));
         Assert.Equal(1, Slots("itemSlotTemplate"));
         game.Do("key O");
@@ -63,6 +63,10 @@ public class ItemTests
         game.Do("click storeSlotTemplate(Clone)", "click storeSlotTemplate(Clone)");
         var bought = Assert.Single(Bag.GetItemList());
         Assert.Equal(1000 - bought.price - bought.price / 10, Player.coins);
+        Player.SetLevel(10);
+        game.Do("click storeSlotTemplate(Clone)", "click storeSlotTemplate(Clone)");
+        var dearer = Bag.GetItemList()[1];
+        Assert.Equal(1000 - bought.price - bought.price / 10 - dearer.price - dearer.price / 5, Player.coins);
         string screen = game.Do("call UI_Market Exit", "look");
         Assert.Contains("view: City", screen);
         Assert.DoesNotContain("UI_Market", screen);

@@ -149,4 +149,16 @@ public class MapTests
         Assert.Equal(GameManager.State.type1, GameManager.state);
         Assert.DoesNotContain("UI_Mission", game.Do("call \"UI Manager\" OpenMission", "call UI_Mission Exit", "look"));
     }
+
+    [Fact]
+    public void ASmallMissionBoardTakesWhatFitsAndKeepsTheExitClear()
+    {
+        using var game = new Game();
+        game.Do("call UI_Menu NewGame", "call \"UI Manager\" OpenMission", "wait 0.1");
+        UnityEngine.Random.InitState(437);
+        string screen = game.Do("call UI_Mission acceptleft", "look");
+        var rows = screen.Replace("\r", "").Split('\n').Where(l => l.StartsWith("#")).ToList();
+        Assert.Equal(6, rows.Count);
+        Assert.Equal('x', rows[1][4]);
+    }
 }

@@ -38,6 +38,10 @@ public class TownTests
         Assert.Equal(90, Player.hp.GetHealth());
         game.Do("call UI_Inn Rent");
         Assert.Equal(550, Player.coins);
+        Player.coins = 90;
+        game.Do("call UI_Inn Purchase", "call UI_Inn Rent");
+        Assert.Equal(90, Player.coins);
+        Assert.Equal(90, Player.hp.GetHealth());
         string screen = game.Do("call UI_Inn Exit", "look");
         Assert.Contains("view: City", screen);
         Assert.DoesNotContain("UI_Inn", screen);
@@ -71,6 +75,8 @@ public class TownTests
         Assert.Contains(player > house ? "Score: 1 - 0" : "Score: 0 - 1", screen);
         Assert.Equal(player > house ? 840 : 720, Player.coins);
         Assert.Contains("view: City", game.Do("call UI_Dice Exit", "look"));
+        game.Do("click Gambling", "call UI_Dice IncreaseBet");
+        Assert.Equal(Player.coins / 10, Game.Object("UI_Dice").GetComponent<UI_Dice>().GetBet());
     }
 
     [Fact]

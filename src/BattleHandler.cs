@@ -265,7 +265,7 @@ public class BattleHandler : MonoBehaviour{
     /// </summary>
     private void ChooseNextActiveCharacter() {
         if(TestBattleOver()){
-            GameManager.type2++;
+            GameManager.battlesFought++;
             // Hero 1's health is stored before the health systems are destroyed below.
             Player.hp = playerCharacterBattle1.GetHealthSystem();
             GameObject.Find("UI Manager").GetComponent<UI_Manager>().CloseCombat();

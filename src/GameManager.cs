@@ -18,8 +18,8 @@ public class GameManager : MonoBehaviour
     }
 
     public static State state = State.tutorial;
-    public static int type1;
-    public static int type2;
+    public static int exitsReached;
+    public static int battlesFought;
     public static HealthSystem playerHP;
 
     public float turnDelay = 0.1f;
@@ -108,14 +108,14 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public bool VerifyMissionStatus()
     {
-        if (state == State.type1 && type1 >= 3)
+        if (state == State.type1 && exitsReached >= 3)
         {
-            type1 = 0;
+            exitsReached = 0;
             return true;
         }
-        if (state == State.type2 && type2 >= 3)
+        if (state == State.type2 && battlesFought >= 3)
         {
-            type2 = 0;
+            battlesFought = 0;
             return true;
         }
         return false;

@@ -200,8 +200,8 @@ public class Player : MovingObject, IDataPersistence
     {
         if (other.tag == "Exit")
         {
-            GameManager.type1++;
-            Debug.Log(GameManager.type1);
+            GameManager.exitsReached++;
+            Debug.Log(GameManager.exitsReached);
             Player player = GameObject.Find("Player").GetComponent<Player>();
             player.transform.position = new Vector3(0, 0, 0);
             // In the tutorial the exit always returns to town and sets coins to 800.

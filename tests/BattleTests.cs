@@ -123,7 +123,7 @@ public class BattleTests
         Assert.Empty(Game.All<HealthBar>());
         Assert.True(GameObject.Find("BattleHandler(Clone)") == null);
         Assert.Same(health, Player.hp);
-        Assert.Equal(1, GameManager.type2);
+        Assert.Equal(1, GameManager.battlesFought);
         Assert.Equal(800, Player.coins);
     }
 
@@ -145,7 +145,7 @@ public class BattleTests
     {
         using var game = new Game();
         game.Do("call UI_Menu NewGame", "call \"UI Manager\" OpenMission", "call UI_Mission acceptright", "wait 0.1");
-        GameManager.type2 = 2;
+        GameManager.battlesFought = 2;
         game.StartBattle(2);
         game.Fight();
         Assert.Equal("City", CameraMovement.GetState());
@@ -153,7 +153,7 @@ public class BattleTests
         Assert.Equal(1300, Player.coins);
         Assert.Single(Game.Object("Player").GetComponent<Player>().GetPlayerInventory().GetItemList());
         Assert.Equal(1, GameManager.instance.experience);
-        Assert.Equal(0, GameManager.type2);
+        Assert.Equal(0, GameManager.battlesFought);
     }
 
     [Fact]

@@ -132,7 +132,7 @@ public class MapTests
         Assert.Single(Game.Object("Player").GetComponent<Player>().GetPlayerInventory().GetItemList());
         Assert.Equal(0, GameManager.instance.experience);
         Assert.Equal(6, Player.GetLevel());
-        Assert.Equal(0, GameManager.type1);
+        Assert.Equal(0, GameManager.exitsReached);
     }
 
     [Fact]

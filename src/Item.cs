@@ -60,6 +60,6 @@ public class Item
 
     public Sprite GetSprite()
     {
-        return SpellAssets.Instance.GetSomething();
+        return SpellAssets.Instance.GetItemSprite();
     }
 }

@@ -15,7 +15,7 @@ public class SpellAssets : MonoBehaviour
         Instance = this;
     }
 
-    public Sprite GetSomething()
+    public Sprite GetItemSprite()
     {
         return playerSprites[0];
     }

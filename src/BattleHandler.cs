@@ -86,7 +86,7 @@ public class BattleHandler : MonoBehaviour{
                 Debug.Log("Mouse 0");
                 CharacterBattle target = CharacterBattle.GetTarget();
                 if(target != null) {
-                    Debug.Log(target.GetComponent<CharacterBattle>().name);
+                    Debug.Log(target.name);
                     // Spell 1 hits both enemies whatever target was clicked; the target only has
                     // to be non-null. Spells 1 to 4 belong to the first hero.
                     playerCharacterBattle1.Attack(enemyCharacterBattle1, enemyCharacterBattle2, true, () => { 
@@ -103,7 +103,7 @@ public class BattleHandler : MonoBehaviour{
                 Debug.Log("Mouse 0");
                 CharacterBattle target = CharacterBattle.GetTarget();
                 if(target != null) {
-                    Debug.Log(target.GetComponent<CharacterBattle>().name);
+                    Debug.Log(target.name);
                     playerCharacterBattle1.Attack(target, null, true, () => { 
                         ChooseNextActiveCharacter();
                     }, 2);
@@ -118,7 +118,7 @@ public class BattleHandler : MonoBehaviour{
                 Debug.Log("Mouse 0");
                 CharacterBattle target = CharacterBattle.GetTarget();
                 if(target != null) {
-                    Debug.Log(target.GetComponent<CharacterBattle>().name);
+                    Debug.Log(target.name);
                     playerCharacterBattle1.Attack(target, null, true, () => { 
                         ChooseNextActiveCharacter();
                     }, 3);
@@ -133,7 +133,7 @@ public class BattleHandler : MonoBehaviour{
                 Debug.Log("Mouse 0");
                 CharacterBattle target = CharacterBattle.GetTarget();
                 if(target != null) {
-                    Debug.Log(target.GetComponent<CharacterBattle>().name);
+                    Debug.Log(target.name);
                     playerCharacterBattle1.Attack(target, null, true, () => { 
                         ChooseNextActiveCharacter();
                     }, 4);
@@ -148,7 +148,7 @@ public class BattleHandler : MonoBehaviour{
                 Debug.Log("Mouse 0");
                 CharacterBattle target = CharacterBattle.GetTarget();
                 if(target != null) {
-                    Debug.Log(target.GetComponent<CharacterBattle>().name);
+                    Debug.Log(target.name);
                     // Spells 5 to 8 belong to the second hero and reuse DiSpell1 to DiSpell4.
                     playerCharacterBattle2.Attack(target, null, true, () => { 
                         ChooseNextActiveCharacter();
@@ -164,7 +164,7 @@ public class BattleHandler : MonoBehaviour{
                 Debug.Log("Mouse 0");
                 CharacterBattle target = CharacterBattle.GetTarget();
                 if(target != null) {
-                    Debug.Log(target.GetComponent<CharacterBattle>().name);
+                    Debug.Log(target.name);
                     playerCharacterBattle2.Attack(target, null, true, () => { 
                         ChooseNextActiveCharacter();
                     }, 6);
@@ -179,7 +179,7 @@ public class BattleHandler : MonoBehaviour{
                 Debug.Log("Mouse 0");
                 CharacterBattle target = CharacterBattle.GetTarget();
                 if(target != null) {
-                    Debug.Log(target.GetComponent<CharacterBattle>().name);
+                    Debug.Log(target.name);
                     playerCharacterBattle2.Attack(target, null, true, () => { 
                         ChooseNextActiveCharacter();
                     }, 7);
@@ -194,7 +194,7 @@ public class BattleHandler : MonoBehaviour{
                 Debug.Log("Mouse 0");
                 CharacterBattle target = CharacterBattle.GetTarget();
                 if(target != null) {
-                    Debug.Log(target.GetComponent<CharacterBattle>().name);
+                    Debug.Log(target.name);
                     playerCharacterBattle2.Attack(target, null, true, () => { 
                         ChooseNextActiveCharacter();
                     }, 8);

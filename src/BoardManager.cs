@@ -67,7 +67,7 @@ public class BoardManager : MonoBehaviour
                     toInstantiate = outerWallTiles[Random.Range(0,outerWallTiles.Length)];
                 }
 
-                GameObject instance = Instantiate(toInstantiate, new Vector3(x,y,0f), Quaternion.identity) as GameObject;
+                GameObject instance = Instantiate(toInstantiate, new Vector3(x,y,0f), Quaternion.identity);
                 instance.transform.SetParent(boardHolder);      
             }
         }
@@ -95,7 +95,7 @@ public class BoardManager : MonoBehaviour
         for(int i = 0; i<objectCount && gridPositions.Count > 0;i++) {
             Vector3 randomPosition = RandomPosition();
             GameObject tileChoice = tileArray[Random.Range(0,tileArray.Length)];
-            GameObject instance = Instantiate(tileChoice,randomPosition, Quaternion.identity) as GameObject;
+            GameObject instance = Instantiate(tileChoice,randomPosition, Quaternion.identity);
             instance.transform.SetParent(boardHolder);
         }
     }

@@ -110,7 +110,7 @@ public class UI_Guild: MonoBehaviour
 
                 Image image = itemSlotRectTransform.Find("Image").GetComponent<Image>();
                 image.sprite = item.GetSprite();
-                image.GetComponent<Image>().color = new Color32(255,255,225,255);
+                image.color = new Color32(255,255,225,255);
 
                 x++;
                 // Three columns per row: the fourth item wraps to x 0, y -1, which is position (0,
@@ -164,7 +164,7 @@ public class UI_Guild: MonoBehaviour
 
                 Image image = equipSlotRectTransform.Find("Image").GetComponent<Image>();
                 image.sprite = item.GetSprite();
-                image.GetComponent<Image>().color = new Color32(255,255,225,255);
+                image.color = new Color32(255,255,225,255);
     
                 x++;
                 if(x >= 2)
@@ -214,7 +214,7 @@ public class UI_Guild: MonoBehaviour
 
                 Image image = storeSlotRectTransform.Find("Image").GetComponent<Image>();
                 image.sprite = item.GetSprite();
-                image.GetComponent<Image>().color = new Color32(255,255,225,255);
+                image.color = new Color32(255,255,225,255);
 
                 x++;
                 if(x >= 3)

@@ -66,7 +66,7 @@ public class UI_Invetory : MonoBehaviour
 
                 Image image = itemSlotRectTransform.Find("Image").GetComponent<Image>();
                 image.sprite = item.GetSprite();
-                image.GetComponent<Image>().color = new Color32(255,255,225,255);
+                image.color = new Color32(255,255,225,255);
         
                 x++;
                 if(x >= 3)

@@ -22,7 +22,7 @@ public class UI_Market: MonoBehaviour
     /// Worked out from the current level each time it is read: integer division gives 10% per five
     /// full levels, so level 12 gives 12 / 5 = 2, which is 0.2.
     /// </summary>
-    private float inflation => (float)(Player.GetLevel()/5) * 0.1f;
+    private float inflation => Player.GetLevel()/5 * 0.1f;
 
     /// <summary>
     /// Static so SetInformation can be called without an instance; it holds the last Awake's
@@ -97,7 +97,7 @@ public class UI_Market: MonoBehaviour
 
                 Image image = itemSlotRectTransform.Find("Image").GetComponent<Image>();
                 image.sprite = item.GetSprite();
-                image.GetComponent<Image>().color = new Color32(255,255,225,255);
+                image.color = new Color32(255,255,225,255);
 
                 x++;
                 if(x >= (3))
@@ -148,7 +148,7 @@ public class UI_Market: MonoBehaviour
 
                 Image image = storeSlotRectTransform.Find("Image").GetComponent<Image>();
                 image.sprite = item.GetSprite();
-                image.GetComponent<Image>().color = new Color32(255,255,225,255);
+                image.color = new Color32(255,255,225,255);
 
                 x++;
                 if(x >= (3))

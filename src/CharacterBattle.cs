@@ -61,11 +61,9 @@ public class CharacterBattle : MonoBehaviour
 
         if(!isPlayerTeam) {
             barPosition = new Vector3(.5f,1f) + transform.position;
-            stats.GetHP();
             
         } else {
             barPosition = new Vector3(-.5f,1f) + transform.position;
-            stats.GetHP();
         } 
 
         Transform healthBarTransform = Instantiate(pfHealthBar, barPosition, Quaternion.identity);

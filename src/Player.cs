@@ -55,7 +55,6 @@ public class Player : MovingObject, IDataPersistence
             item.price = data.price[i];
             item.category = item.GetCategory(data.category[i]);
             item.Type = item.GetType(data.type[i]);
-            item.price = data.price[i];
 
             inventory.AddItem(item);
         }

@@ -18,8 +18,7 @@ public class UI_Invetory : MonoBehaviour
 
         
         // Hides this panel's own template, whatever else in the scene shares its name.
-        GameObject temp = itemSlotTemplate.gameObject;
-        temp.SetActive(false);
+        itemSlotTemplate.gameObject.SetActive(false);
     }
 
     public void SetInvetory(Inventory inventory)

@@ -202,7 +202,7 @@ public class Player : MovingObject, IDataPersistence
             GameManager.exitsReached++;
             Debug.Log(GameManager.exitsReached);
             Player player = GameObject.Find("Player").GetComponent<Player>();
-            player.transform.position = new Vector3(0, 0, 0);
+            player.transform.position = Vector3.zero;
             // In the tutorial the exit always returns to town and sets coins to 800.
             if (GameManager.state == GameManager.State.tutorial)
             {

@@ -40,25 +40,25 @@ public class UI_Combat : MonoBehaviour
         if (state == State.player1)
         {
             image1.sprite = SpellAssets.Instance.playerSprites[0];
-            image1.color = new Color32(255, 255, 255, 255);
+            image1.color = Color.white;
             image2.sprite = SpellAssets.Instance.playerSprites[1];
-            image2.color = new Color32(255, 255, 255, 255);
+            image2.color = Color.white;
             image3.sprite = SpellAssets.Instance.playerSprites[2];
-            image3.color = new Color32(255, 255, 255, 255);
+            image3.color = Color.white;
             image4.sprite = SpellAssets.Instance.playerSprites[3];
-            image4.color = new Color32(255, 255, 255, 255);
+            image4.color = Color.white;
 
         }
         else if (state == State.player2)
         {
             image1.sprite = SpellAssets.Instance.playerSprites[4];
-            image1.color = new Color32(255, 255, 255, 255);
+            image1.color = Color.white;
             image2.sprite = SpellAssets.Instance.playerSprites[5];
-            image2.color = new Color32(255, 255, 255, 255);
+            image2.color = Color.white;
             image3.sprite = SpellAssets.Instance.playerSprites[6];
-            image3.color = new Color32(255, 255, 255, 255);
+            image3.color = Color.white;
             image4.sprite = SpellAssets.Instance.playerSprites[7];
-            image4.color = new Color32(255, 255, 255, 255);
+            image4.color = Color.white;
         }
 
     }

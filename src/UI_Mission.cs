@@ -12,7 +12,7 @@ public class UI_Mission: MonoBehaviour
         CameraMovement.ChangeStateMap();
         GameManager.instance.Spawn();
         // The player is put back at the world origin for the mission.
-        GameObject.Find("Player").GetComponent<Player>().transform.position = new Vector3(0f, 0F, 0F);
+        GameObject.Find("Player").GetComponent<Player>().transform.position = Vector3.zero;
         gameObject.SetActive(false);
     }
 
@@ -21,7 +21,7 @@ public class UI_Mission: MonoBehaviour
         GameManager.state = GameManager.State.type2;
         CameraMovement.ChangeStateMap();
         GameManager.instance.Spawn();
-        GameObject.Find("Player").GetComponent<Player>().transform.position = new Vector3(0f, 0F, 0F);
+        GameObject.Find("Player").GetComponent<Player>().transform.position = Vector3.zero;
         gameObject.SetActive(false);
 
     }

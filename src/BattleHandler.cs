@@ -239,7 +239,7 @@ public class BattleHandler : MonoBehaviour{
             }
             // Replaced after each enemy with a value from 0 to 2 (upper bound exclusive). For the
             // second enemy, 1 and 2 pick prefabs 0 and 1, and 0 picks at random.
-            enemyID = (UnityEngine.Random.Range(0, 3));
+            enemyID = UnityEngine.Random.Range(0, 3);
         }
 
         CharacterBattle characterBattle = characterTransform.GetComponent<CharacterBattle>();

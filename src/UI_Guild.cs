@@ -66,7 +66,7 @@ public class UI_Guild: MonoBehaviour
         {
             // Only three rows are drawn (y of 0, -1 and -2), so at three per row any item past the
             // ninth gets no slot.
-            if (y > -(3)) 
+            if (y > -3) 
             {
                 RectTransform itemSlotRectTransform = Instantiate(itemSlotTemplate, itemSlotContainer).GetComponent<RectTransform>();
                 itemSlotRectTransform.gameObject.SetActive(true);
@@ -139,7 +139,7 @@ public class UI_Guild: MonoBehaviour
         {
             // Only one row is drawn here, and with two per row that is the two slots shown out of
             // the four the list can hold.
-            if (y > -(2)) 
+            if (y > -2) 
             {
                 RectTransform equipSlotRectTransform = Instantiate(equipSlotTemplate, equipSlotContainer).GetComponent<RectTransform>();
                 equipSlotRectTransform.gameObject.SetActive(true);
@@ -189,7 +189,7 @@ public class UI_Guild: MonoBehaviour
         float itemSlotCellSize = 30f;
         foreach (Item item in store.GetItemList())
         {
-            if (y > -(3)) 
+            if (y > -3) 
             {
                 RectTransform storeSlotRectTransform = Instantiate(storeSlotTemplate, storeSlotContainer).GetComponent<RectTransform>();
                 storeSlotRectTransform.gameObject.SetActive(true);

@@ -42,7 +42,7 @@ public class UI_Invetory : MonoBehaviour
         foreach (Item item in inventory.GetItemList())
         {
             // Only three rows are drawn, so at most nine items are shown.
-            if (y > -(3)) 
+            if (y > -3) 
             {
                 RectTransform itemSlotRectTransform = Instantiate(itemSlotTemplate, itemSlotContainer).GetComponent<RectTransform>();
                 itemSlotRectTransform.gameObject.SetActive(true);

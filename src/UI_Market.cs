@@ -68,7 +68,7 @@ public class UI_Market: MonoBehaviour
         float itemSlotCellSize = 30f;
         foreach (Item item in inventory.GetItemList())
         {
-            if (y > -(3)) 
+            if (y > -3) 
             {
                 RectTransform itemSlotRectTransform = Instantiate(itemSlotTemplate, itemSlotContainer).GetComponent<RectTransform>();
                 itemSlotRectTransform.gameObject.SetActive(true);
@@ -100,7 +100,7 @@ public class UI_Market: MonoBehaviour
                 image.color = new Color32(255,255,225,255);
 
                 x++;
-                if(x >= (3))
+                if(x >= 3)
                 {
                     x = 0;
                     y--;
@@ -122,7 +122,7 @@ public class UI_Market: MonoBehaviour
         float itemSlotCellSize = 30f;
         foreach (Item item in store.GetItemList())
         {
-            if (y > -(3)) 
+            if (y > -3) 
             {
                 RectTransform storeSlotRectTransform = Instantiate(storeSlotTemplate, storeSlotContainer).GetComponent<RectTransform>();
                 storeSlotRectTransform.gameObject.SetActive(true);
@@ -151,7 +151,7 @@ public class UI_Market: MonoBehaviour
                 image.color = new Color32(255,255,225,255);
 
                 x++;
-                if(x >= (3))
+                if(x >= 3)
                 {
                     x = 0;
                     y--;
